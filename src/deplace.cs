@@ -176,6 +176,10 @@ public class deplace : MonoBehaviour
             {
                 bh = 0;
             }
+            else
+            {
+                lookme(cc.Target);
+            }
         }
         else
         {

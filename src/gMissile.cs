@@ -79,7 +79,7 @@ public class gMissile : MonoBehaviour
             }
             if (other.gameObject.tag != gameObject.tag)
             {
-                other.transform.gameObject.SendMessage("takedmg", 1, SendMessageOptions.DontRequireReceiver);
+                other.transform.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
 
                 GameObject.Destroy(gameObject);
             }
@@ -126,14 +126,14 @@ public class gMissile : MonoBehaviour
                 // Bodies under the firing weapon's root are skipped.
                 if (hit.transform.root.gameObject != root)
                 {
-                    hit.transform.gameObject.SendMessage("takedmg", this, SendMessageOptions.DontRequireReceiver);
+                    hit.transform.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
                 }
 
             }
         }
         if (Send_takedmg)
         {
-            other.transform.gameObject.SendMessage("takedmg", this, SendMessageOptions.DontRequireReceiver);
+            other.transform.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
         }
 
         if (prefab_destroy != null)

@@ -131,6 +131,7 @@ public class gWeapon : MonoBehaviour
                 go.GetComponent<gMissile>().atk = atk;
                 go.GetComponent<gMissile>().root = root;
                 go.GetComponent<gMissile>().homming = homming;
+                go.GetComponent<gMissile>().target = target;
                 if (inf != null)
                 {
                     go.GetComponent<gMissile>().mono = inf;

@@ -50,7 +50,7 @@ public class ggrenade : MonoBehaviour
         {
             // Every collider in range gets the message, so a body with several colliders is told
             // more than once.
-            c.gameObject.transform.gameObject.SendMessage("takexplosion", 50, SendMessageOptions.DontRequireReceiver);
+            c.gameObject.transform.gameObject.SendMessage("takethis", 50f, SendMessageOptions.DontRequireReceiver);
             if (c.attachedRigidbody != null && !list2.Contains(c.attachedRigidbody))
             {
                 list2.Add(c.attachedRigidbody);

@@ -58,7 +58,7 @@ public class instance_Random : MonoBehaviour {
         {
             obj[Random.Range(0, obj.Length)].SetActive(true);
         }
-        // Loot by level spawns 7 seconds after start, and only if onstarting is set.
+        // Loot by level, or else the waves, start 7 seconds after start, and only if onstarting is set.
         yield return new WaitForSeconds(7);
         if(!onstarting)
         {
@@ -69,11 +69,15 @@ public class instance_Random : MonoBehaviour {
         {
             bylvl();
         }
+        else
+        {
+            intance();
+        }
 	}
 
     public bool checkzone()
     {
-        // is_null starts false and is only ever set false, so this always returns false.
+        // True while a Finish-tagged object, such as one of the last wave, is within 10 units.
         bool is_null = false;
 
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, 10);
@@ -81,7 +85,7 @@ public class instance_Random : MonoBehaviour {
         {
             if (hitColliders[i].gameObject.tag == "Finish")
             {
-                is_null = false;
+                is_null = true;
             }
 
 

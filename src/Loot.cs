@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A loot item: its icon and id.
+/// </summary>
+public class Loot : MonoBehaviour
+{
+    public Sprite icon;
+    public int id;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A sound that Sonman plays.
+/// </summary>
+[System.Serializable]
+public class Sonnore
+{
+    public AudioClip clip;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The tags that cible targets.
+/// </summary>
+public enum Tagg
+{
+    Player,
+    GameController,
+}
