@@ -31,9 +31,9 @@ namespace UnityEngine
         {
             get
             {
-                for (var t = transform; t != null; t = t.parent)
-                    if (t.GetComponent<Rigidbody>()) return t.GetComponent<Rigidbody>();
-                return null;
+                Rigidbody r = null;
+                for (var t = transform; t != null && !r; t = t.parent) r = t.GetComponent<Rigidbody>();
+                return r;
             }
         }
     }
@@ -160,15 +160,16 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) => Colliders().Where(c =>
         {
-            Vector3 gap = Vector3.zero;
-            for (int i = 0; i < 3; i++) gap[i] = MathF.Max(MathF.Abs(position[i] - c.Mid[i]) - c.Half[i], 0);
+            Vector3 gap = Vector3.zero, mid = c.Mid, half = c.Half;
+            for (int i = 0; i < 3; i++) gap[i] = MathF.Max(MathF.Abs(position[i] - mid[i]) - half[i], 0);
             return gap.magnitude <= radius;
         }).ToArray();
 
         static bool Overlap(Collider a, Collider b)
         {
+            Vector3 gap = a.Mid - b.Mid, reach = a.Half + b.Half;
             for (int i = 0; i < 3; i++)
-                if (MathF.Abs(a.Mid[i] - b.Mid[i]) >= a.Half[i] + b.Half[i]) return false;
+                if (MathF.Abs(gap[i]) >= reach[i]) return false;
             return true;
         }
 
