@@ -53,8 +53,9 @@ public class deplace : MonoBehaviour
         }
 
 
-        // nav.speed is read here even when no NavMeshAgent was found.
-        last_speed = nav.speed;
+        // The agent's speed is saved to be restored after a stop.
+        if (nav != null)
+            last_speed = nav.speed;
     }
     public void navaction()
     {
@@ -73,7 +74,7 @@ public class deplace : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
-        if (!heros)
+        if (!heros && nav)
         {
             if (inf.stop)
                 nav.speed = 0;
@@ -125,11 +126,12 @@ public class deplace : MonoBehaviour
     public Vector3 max_speed;
 
     /// <summary>
-    /// Heroes ignore this; others halt for 0.35 s, after which after() restores the saved speed.
+    /// Heroes and characters without an agent ignore this; others halt for 0.35 s, after which
+    /// after() restores the saved speed.
     /// </summary>
     public void move_stop()
     {
-        if (heros)
+        if (heros || !nav)
         {
             return;
         }
@@ -223,7 +225,8 @@ public class deplace : MonoBehaviour
         if (car != null)
             car.Move(YY + velocity);
         // The agent is pointed at the spot just moved to, so its path follows the input.
-        nav.SetDestination(this.transform.position + YY + velocity);
+        if (nav != null)
+            nav.SetDestination(this.transform.position + YY + velocity);
        
         hit_pos.position = transform.position + YY + velocity;
     }

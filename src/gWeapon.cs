@@ -138,11 +138,11 @@ public class gWeapon : MonoBehaviour
                 }
             }
             
-            // munition is never refilled, so once it passes 0 the recharge delay is not added
-            // again.
+            // An empty clip adds the recharge delay and is refilled.
             if (munition == 0)
             {
                 nextFire = nextFire + timeRecharge;
+                munition = munition_max;
             }
 
             if (sound.Length > 0)

@@ -151,9 +151,9 @@ public class instance_Random : MonoBehaviour {
 
         List<GameObject> spawns_point = GameObject.FindGameObjectsWithTag("Respawn").ToList();
         
-        // Range is evaluated on every loop check, so the count is not one fixed draw between 3 and
-        // 6.
-        for (int i = 0; i < Random.Range(3, 7); i++)
+        // The loot count is drawn once, between 3 and 6.
+        int loot_count = Random.Range(3, 7);
+        for (int i = 0; i < loot_count; i++)
         {
             int loot_spawn = Random.Range(0, spawns_point.Count);
             // Picks an item near the current level, e.g. ilvl 4 gives -6 to 13, clamped to the

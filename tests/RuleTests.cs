@@ -58,7 +58,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Ammunition_runs_out_then_waits_the_recharge_delay_once()
+    public void Ammunition_runs_out_then_refills_after_each_recharge_delay()
     {
         var w = Scene.Weapon(Shooter(5).gameObject);
         w.shoot = true;
@@ -70,7 +70,9 @@ public class RuleTests
         Engine.Run(0.6f);
         Assert.Equal(2, Named("Missile(Clone)").Length);
         Engine.Run(0.5f);
-        Assert.InRange(Named("Missile(Clone)").Length, 4, 6);
+        Assert.Equal(4, Named("Missile(Clone)").Length);
+        Engine.Run(0.8f);
+        Assert.Equal(4, Named("Missile(Clone)").Length);
     }
 
     [Fact]
