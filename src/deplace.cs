@@ -50,12 +50,9 @@ public class deplace : MonoBehaviour
         if (nav != null)
         { 
             InvokeRepeating("navaction", 1f, 1f);
-        }
-
-
-        // The agent's speed is saved to be restored after a stop.
-        if (nav != null)
+            // The agent's speed is saved to be restored after a stop.
             last_speed = nav.speed;
+        }
     }
     public void navaction()
     {
