@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class deplace : MonoBehaviour
 {
     private info inf;
-    cible cc;
+    cible cib;
     public Transform hit_pos;
     float bh,bv;
     private void Start()
@@ -20,7 +20,7 @@ public class deplace : MonoBehaviour
             hit_pos = new GameObject().transform;
             hit_pos.name = "HIT_Player"+name;
        }
-        cc = transform.root.GetComponent<cible>();
+        cib = transform.root.GetComponent<cible>();
         inf = transform.root.GetComponentInChildren<info>();
         if (meca == null && gameObject.GetComponentInChildren<Animator>() != null)
         {
@@ -58,10 +58,10 @@ public class deplace : MonoBehaviour
     {
         if (!stop)
         {
-            if (cc.Target != null)
-                if (nav != null && cc != null && cc.Target != null && !stop)
+            if (cib.Target != null)
+                if (nav != null && cib != null && cib.Target != null && !stop)
                 {
-                    nav.SetDestination(cc.Target.transform.position);
+                    nav.SetDestination(cib.Target.transform.position);
                 }
         }
     }
@@ -91,7 +91,7 @@ public class deplace : MonoBehaviour
             move();
         }
     }
-    [HeaderAttribute("Script")]
+    [Header("Script")]
     
     private Animator meca;
 	private CharacterController car;
@@ -157,27 +157,26 @@ public class deplace : MonoBehaviour
 
         if (automatique)
         {
-            if (cc.Target == null) return;
+            if (cib.Target == null) return;
             bv = 1;
             // Within zone_aggro of the target the character stops advancing and stops turning.
-            if (cc.target_distance < zone_aggro)
+            if (cib.target_distance < zone_aggro)
             {
                 bv = 0;
             }
             float maxAngularSpeed = 5;
-            Vector3 relative = transform.InverseTransformPoint(cc.Target.transform.position);
+            Vector3 relative = transform.InverseTransformPoint(cib.Target.transform.position);
             float angle = Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
             // The angle is scaled by 5 then clamped, so any target more than 0.2 degrees off-axis
-            // gets a full turn input of 1 or -1; Sign(1) is always 1.
-            float p = Mathf.Clamp(angle * maxAngularSpeed, -1, 1) * Mathf.Sign(1);
-            bh = p;
-            if (cc.target_distance < zone_aggro)
+            // gets a full turn input of 1 or -1.
+            bh = Mathf.Clamp(angle * maxAngularSpeed, -1, 1);
+            if (cib.target_distance < zone_aggro)
             {
                 bh = 0;
             }
             else
             {
-                lookme(cc.Target);
+                lookme(cib.Target);
             }
         }
         else
@@ -195,10 +194,10 @@ public class deplace : MonoBehaviour
 
         }
 
-        Vector3 YY = Vector3.zero;
+        Vector3 fall = Vector3.zero;
         // A fixed downward step is added every frame, since CharacterController.Move applies no
         // gravity.
-        YY.y -= 9.6f * Time.deltaTime;
+        fall.y -= 9.6f * Time.deltaTime;
 
         if (Mathf.Abs(bh) + Mathf.Abs(bv) != 0)
         {
@@ -220,23 +219,23 @@ public class deplace : MonoBehaviour
         velocity = Vector3.Lerp(velocity, new_velocity, Time.deltaTime * 20);
 
         if (car != null)
-            car.Move(YY + velocity);
+            car.Move(fall + velocity);
         // The agent is pointed at the spot just moved to, so its path follows the input.
         if (nav != null)
-            nav.SetDestination(this.transform.position + YY + velocity);
+            nav.SetDestination(this.transform.position + fall + velocity);
        
-        hit_pos.position = transform.position + YY + velocity;
+        hit_pos.position = transform.position + fall + velocity;
     }
     public float zone_aggro = 2;
     public float hit_ground_distance_set_bool=2;
-    public void lookme(GameObject tt)
+    public void lookme(GameObject target)
     {
 
-        if(tt != null)
+        if(target != null)
         {
-            Vector3 v3_pos = tt.transform.position - this.transform.position;
-            v3_pos.y = 0;
-            Quaternion quaternion = Quaternion.LookRotation(v3_pos);
+            Vector3 direction = target.transform.position - this.transform.position;
+            direction.y = 0;
+            Quaternion quaternion = Quaternion.LookRotation(direction);
             transform.rotation = Quaternion.Lerp(transform.rotation, quaternion, Time.deltaTime * speed_rotation);
         }
     }
@@ -245,9 +244,9 @@ public class deplace : MonoBehaviour
         RaycastHit hit;
         // The ray skips colliders on this object's own layer.
         int layerMask = 1 << gameObject.layer; layerMask = ~layerMask;
-        Vector3 da = transform.position;
-        da.y += 0.35f;
-        if (Physics.Raycast(da, transform.forward, out hit, 0.5f, layerMask))
+        Vector3 origin = transform.position;
+        origin.y += 0.35f;
+        if (Physics.Raycast(origin, transform.forward, out hit, 0.5f, layerMask))
         {
             surfaceNormal = Vector3.Lerp(surfaceNormal, hit.normal, lerpSpeed * Time.deltaTime);
             
@@ -292,16 +291,16 @@ public class deplace : MonoBehaviour
 
     void MoveOrientation(float angle)
     {
-        Quaternion toO = Quaternion.AngleAxis(angle, Vector3.up);
+        Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.up);
         // Rotation and position go through the Rigidbody when there is one, or the transform
         // otherwise.
         if (rig != null)
         {
-            rig.MoveRotation(toO);
+            rig.MoveRotation(rotation);
         }
         else
         {
-            transform.rotation = toO;
+            transform.rotation = rotation;
         }
     }
 
