@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour
     public List<entry> car;
 
     /// <summary>
-    /// One stat for each cc, in the order of cc.
+    /// One stat for each Stat_kind, in its order.
     /// </summary>
     public Use.Stat[] stats;
 
@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
         me = this;
     }
 
-    public float Calcul(cc c)
+    public float Calcul(Stat_kind c)
     {
         Use.Stat s = stats[(int)c];
         return s.base_value + s.per_level * inlevel;

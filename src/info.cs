@@ -152,12 +152,12 @@ public class info : MonoBehaviour {
         }
         else if (bot)
         {
-            life = GameManager.me.Calcul(cc.Bot_life);
-            pow_atk = GameManager.me.Calcul(cc.Bot_atk);
+            life = GameManager.me.Calcul(Stat_kind.Bot_life);
+            pow_atk = GameManager.me.Calcul(Stat_kind.Bot_atk);
         }
         else
         {
-            pow_atk = GameManager.me.Calcul(cc.Player_dmg);
+            pow_atk = GameManager.me.Calcul(Stat_kind.Player_dmg);
             easy.me.Calcul_dmg(pow_atk);
             // This value is replaced on the next line; player life ends as twice the defence.
             life = GameManager.me.life;
@@ -175,7 +175,7 @@ public class info : MonoBehaviour {
         // Level is clamped so levels beyond the table reuse the last entry; an empty table would
         // throw.
         life = life_by_level[Mathf.Clamp(GameManager.me.inlevel, 0, life_by_level.Length - 1)];
-        pow_atk = GameManager.me.Calcul(cc.Boss_atk);
+        pow_atk = GameManager.me.Calcul(Stat_kind.Boss_atk);
         // Overwrites the value computed on the line above.
         pow_atk = GameManager.me.life / (60 - GameManager.me.inlevel );
         boss = true;

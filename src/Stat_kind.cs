@@ -1,7 +1,7 @@
 /// <summary>
 /// The stats that GameManager.Calcul computes.
 /// </summary>
-public enum cc
+public enum Stat_kind
 {
     Bot_life,
     Bot_atk,
