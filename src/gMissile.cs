@@ -19,7 +19,7 @@ public class gMissile : MonoBehaviour
     public bool Explo_send_takedmg;
     public bool useY;
     public AnimationCurve curvey = new AnimationCurve(new Keyframe(0.0f, 0.0f), new Keyframe(0.5f, 3.5f), new Keyframe(1f, 0f));
-    float tt;
+    float flight_time;
 
     public GameObject prefab_destroy;
     public bool colli;
@@ -36,13 +36,13 @@ public class gMissile : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        tt += Time.deltaTime;
+        flight_time += Time.deltaTime;
         float h = 0;
         if(useY)
         {
-            // tt is clamped to 0..1, so the arc height follows the curve for one second; with the
-            // default curve it peaks at 3.5 at 0.5 s and then stays at 0.
-            h = curvey.Evaluate(Mathf.Clamp01(tt));
+            // flight_time is clamped to 0..1, so the arc height follows the curve for one second;
+            // with the default curve it peaks at 3.5 at 0.5 s and then stays at 0.
+            h = curvey.Evaluate(Mathf.Clamp01(flight_time));
         }
         Vector3 newpos = transform.position + transform.forward * speed * Time.deltaTime;
         // Height is overwritten every frame, so without useY the missile flies at y = 0 whatever
@@ -70,8 +70,8 @@ public class gMissile : MonoBehaviour
             Debug.Log("Missile other" + other.gameObject.name);
             if (prefab_destroy != null)
             {
-                GameObject qq = (GameObject)GameObject.Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
-                GameObject.Destroy(qq, 2);
+                GameObject effect = (GameObject)GameObject.Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
+                GameObject.Destroy(effect, 2);
 
                 // When prefab_destroy is set the missile is destroyed here, even on a hit against
                 // its own tag.
@@ -79,7 +79,7 @@ public class gMissile : MonoBehaviour
             }
             if (other.gameObject.tag != gameObject.tag)
             {
-                other.transform.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
 
                 GameObject.Destroy(gameObject);
             }
@@ -98,7 +98,7 @@ public class gMissile : MonoBehaviour
         // missile cannot damage its launcher.
         if (other.gameObject.transform.root.GetComponentInChildren<info>() != null && other.gameObject.transform.root.GetComponentInChildren<info>() != mono)
         {
-            other.transform.gameObject.BroadcastMessage("hits", SendMessageOptions.DontRequireReceiver);
+            other.gameObject.BroadcastMessage("hits", SendMessageOptions.DontRequireReceiver);
 
             other.gameObject.transform.root.GetComponentInChildren<info>().takedmg(mono);
             active = true;
@@ -110,37 +110,37 @@ public class gMissile : MonoBehaviour
             // Explosion radius is fixed at 15 units; each rigidbody is collected once so
             // multi-collider bodies are messaged only once.
             Collider[] hitColliders = Physics.OverlapSphere(transform.position, 15);
-            List<Rigidbody> list2 = new List<Rigidbody>();
+            List<Rigidbody> bodies = new List<Rigidbody>();
 
             foreach (Collider c in hitColliders)
             {
-                if (c.attachedRigidbody != null && !list2.Contains(c.attachedRigidbody))
+                if (c.attachedRigidbody != null && !bodies.Contains(c.attachedRigidbody))
                 {
-                    list2.Add(c.attachedRigidbody);
+                    bodies.Add(c.attachedRigidbody);
                 }
 
             }
-            foreach (Rigidbody hit in list2)
+            foreach (Rigidbody hit in bodies)
             {
 
                 // Bodies under the firing weapon's root are skipped.
                 if (hit.transform.root.gameObject != root)
                 {
-                    hit.transform.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
+                    hit.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
                 }
 
             }
         }
         if (Send_takedmg)
         {
-            other.transform.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
+            other.gameObject.SendMessage("takedmg", mono, SendMessageOptions.DontRequireReceiver);
         }
 
         if (prefab_destroy != null)
         {
             Debug.Log(" Missile OnTriggerEnter");
-            GameObject qq = (GameObject)GameObject.Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
-            GameObject.Destroy(qq, 2);
+            GameObject effect = (GameObject)GameObject.Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
+            GameObject.Destroy(effect, 2);
             // Destroys with no delay, overriding the 0.2 s delay set above.
             GameObject.Destroy(gameObject, 0);
         }

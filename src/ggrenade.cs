@@ -27,8 +27,8 @@ public class ggrenade : MonoBehaviour
     {
         if (sfx != null)
         {
-            GameObject go1 = (GameObject)Instantiate(sfx, transform.position, Quaternion.identity);
-            Destroy(go1, 5);
+            GameObject go = (GameObject)Instantiate(sfx, transform.position, Quaternion.identity);
+            Destroy(go, 5);
         }
 
         if (easyparty != -1)
@@ -44,20 +44,20 @@ public class ggrenade : MonoBehaviour
         float Size = SizeExplosion * factor;
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, Size);
 
-        List<Rigidbody> list2 = new List<Rigidbody>();
+        List<Rigidbody> bodies = new List<Rigidbody>();
 
         foreach (Collider c in hitColliders)
         {
             // Every collider in range gets the message, so a body with several colliders is told
             // more than once.
-            c.gameObject.transform.gameObject.SendMessage("takethis", 50f, SendMessageOptions.DontRequireReceiver);
-            if (c.attachedRigidbody != null && !list2.Contains(c.attachedRigidbody))
+            c.gameObject.SendMessage("takethis", 50f, SendMessageOptions.DontRequireReceiver);
+            if (c.attachedRigidbody != null && !bodies.Contains(c.attachedRigidbody))
             {
-                list2.Add(c.attachedRigidbody);
+                bodies.Add(c.attachedRigidbody);
             }
 
         }
-        foreach (Rigidbody hit in list2)
+        foreach (Rigidbody hit in bodies)
         {
 
             // Force, radius and upward modifier all use the same factor; defaults give force 30,
