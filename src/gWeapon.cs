@@ -87,9 +87,9 @@ public class gWeapon : MonoBehaviour
         
     }
 
-    public void use_by_name(string ready)
+    public void use_by_name(string use_name)
     {
-        if (ready == "shoot")
+        if (use_name == "shoot")
         {
             // The shot is delayed 0.3 s after the request.
             Invoke("oneshoot", 0.3f);

@@ -198,9 +198,9 @@ public class info : MonoBehaviour {
             dep.move_stop();
         }
     }
-    public void takethis(float dd)
+    public void takethis(float dmg)
     {
-        life = life - dd;
+        life = life - dmg;
         check_if_life();
     }
 
@@ -259,8 +259,8 @@ public class info : MonoBehaviour {
                 {
                     if (meca.isInitialized)
                     {
-                        int hit = meca.GetCurrentAnimatorStateInfo(0).fullPathHash;
-                        if (hit != Animator.StringToHash("Base Layer.hit"))
+                        int state = meca.GetCurrentAnimatorStateInfo(0).fullPathHash;
+                        if (state != Animator.StringToHash("Base Layer.hit"))
                         {
                             meca.SetBool("hit", true);
                         }
@@ -301,10 +301,10 @@ public class info : MonoBehaviour {
                 }
 
                 Rigidbody[] allrigidbody = gameObject.GetComponentsInChildren<Rigidbody>();
-                foreach (Rigidbody ss in allrigidbody)
+                foreach (Rigidbody body in allrigidbody)
                 {
-                    ss.velocity = Vector3.zero;
-                    ss.angularVelocity = Vector3.zero;
+                    body.velocity = Vector3.zero;
+                    body.angularVelocity = Vector3.zero;
                 }
 
                 if (gameObject.GetComponent<NavMeshAgent>() != null)
@@ -392,7 +392,7 @@ public class info : MonoBehaviour {
         // Tracks selection for team 0 and retargets when selection moves away.
         if (team == 0)
         {
-            bool isactive = select;
+            bool was_selected = select;
             if (easy.me.iam == this.gameObject)
             {
                 select = true;
@@ -403,7 +403,7 @@ public class info : MonoBehaviour {
             }
 
             // Runs only on the frame where this object loses selection.
-            if (select == false && isactive == true)
+            if (select == false && was_selected == true)
             {
                 if (cib != null)
                 {

@@ -31,20 +31,20 @@ public class instance_Random : MonoBehaviour {
         if (inperso)
         {
             // Modulo keeps the index in range; an empty list would throw on division by zero.
-            now_obj = GameManager.me.perso[(GameManager.me.inperso % GameManager.me.perso.Count)].iam;
+            now_obj = GameManager.me.perso[GameManager.me.inperso % GameManager.me.perso.Count].iam;
         }
         if (random_perso)
         {
-            now_obj = GameManager.me.perso[(Random.Range(0, GameManager.me.perso.Count))].iam;
+            now_obj = GameManager.me.perso[Random.Range(0, GameManager.me.perso.Count)].iam;
         }
         if (random_car)
         {
-            now_obj = GameManager.me.car[(Random.Range(0, GameManager.me.car.Count))].iam;
+            now_obj = GameManager.me.car[Random.Range(0, GameManager.me.car.Count)].iam;
         }
         // Later flags override earlier ones, so incar wins when several are set.
         if (incar)
         {
-            now_obj = GameManager.me.car[(GameManager.me.incar % GameManager.me.car.Count)].iam;
+            now_obj = GameManager.me.car[GameManager.me.incar % GameManager.me.car.Count].iam;
         }
 
         if (now_obj != null)
@@ -78,20 +78,20 @@ public class instance_Random : MonoBehaviour {
     public bool checkzone()
     {
         // True while a Finish-tagged object, such as one of the last wave, is within 10 units.
-        bool is_null = false;
+        bool found = false;
 
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, 10);
         for (int i = 0; i < hitColliders.Length; i++)
         {
             if (hitColliders[i].gameObject.tag == "Finish")
             {
-                is_null = true;
+                found = true;
             }
 
 
         }
 
-        return is_null;
+        return found;
     }
 
     public bool check_distance;
@@ -137,7 +137,7 @@ public class instance_Random : MonoBehaviour {
             for (int i = 0; i < count; i++)
             {
                 GameObject go = (GameObject)GameObject.Instantiate(obj[Random.Range(0, obj.Length)], this.transform.position, this.transform.rotation);
-                go.gameObject.tag = "Finish";
+                go.tag = "Finish";
                 list_obj.Add(go);
             }
         }
@@ -158,12 +158,12 @@ public class instance_Random : MonoBehaviour {
             int loot_spawn = Random.Range(0, spawns_point.Count);
             // Picks an item near the current level, e.g. ilvl 4 gives -6 to 13, clamped to the
             // valid index range.
-            int taf = Random.Range(ilvl - 10, ilvl + 10);
-            taf = Mathf.Clamp(taf, 0, invo.me.all.Count - 1);
+            int item = Random.Range(ilvl - 10, ilvl + 10);
+            item = Mathf.Clamp(item, 0, invo.me.all.Count - 1);
             // Needs at least one Respawn-tagged object; spawned loot is not tracked in list_obj.
             GameObject go = (GameObject)Instantiate(obj[Random.Range(0, obj.Length)], spawns_point[loot_spawn].transform.position, Quaternion.identity);
-            go.GetComponent<SpriteRenderer>().sprite = invo.me.all[taf].GetComponent<Loot>().icon;
-            go.GetComponent<PlayerLoot>().iam = invo.me.all[taf].GetComponent<Loot>().id;
+            go.GetComponent<SpriteRenderer>().sprite = invo.me.all[item].GetComponent<Loot>().icon;
+            go.GetComponent<PlayerLoot>().iam = invo.me.all[item].GetComponent<Loot>().id;
         }
     }
 
