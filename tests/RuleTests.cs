@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
-using static JobTests;
+using static ComponentTests;
 
-/// <summary>The rules and branches that the jobs rest on.</summary>
+/// <summary>The rules and branches that the components' work rests on.</summary>
 public class RuleTests
 {
     public RuleTests() => Scene.World();

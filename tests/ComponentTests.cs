@@ -5,10 +5,10 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of shared/jobs.md: a small scene of the game's classes run on the frame loop.</summary>
-public class JobTests
+/// <summary>One test for each thing a scene gets from the components: a small scene of the game's classes run on the frame loop.</summary>
+public class ComponentTests
 {
-    public JobTests() => Scene.World();
+    public ComponentTests() => Scene.World();
 
     internal static GameObject[] Named(string name) => Engine.objects.Where(g => g.name == name).ToArray();
 
