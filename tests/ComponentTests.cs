@@ -69,28 +69,34 @@ public class ComponentTests
         var log = new System.IO.StringWriter();
         var console = System.Console.Out;
         System.Console.SetOut(log);
-        var hero = Scene.Hero(new Vector3(0, 0.5f, 0));
-        hero.GetComponent<deplace>().automatique = true;
-        var walker = Scene.Character("Walker", new Vector3(16, 0.5f, 16), "Player");
-        walker.GetComponent<deplace>().automatique = true;
-        walker.AddComponent<CharacterController>();
-        Object.Destroy(walker.GetComponent<NavMeshAgent>());
-        Engine.Step();
-        hero.SetActive(true);
-        walker.SetActive(true);
-        var target = Scene.Box("Target", new Vector3(8, 0.5f, 8), "GameController");
-        Engine.Run(5);
-        Vector3 p = hero.transform.position;
-        Assert.InRange(Vector3.Distance(p, target.transform.position), 1, 2.5f);
-        Assert.InRange(Vector3.Distance(walker.transform.position, target.transform.position), 1, 2.5f);
-        Engine.Run(1);
-        Assert.True(Vector3.Distance(p, hero.transform.position) < 0.01f);
-        var struck = walker.GetComponent<info>();
-        float life = struck.life;
-        struck.takedmg(Shooter(5));
-        System.Console.SetOut(console);
-        Assert.Equal(life - 5, struck.life);
-        Assert.DoesNotContain("Exception", log.ToString());
+        try
+        {
+            var hero = Scene.Hero(new Vector3(0, 0.5f, 0));
+            hero.GetComponent<deplace>().automatique = true;
+            var walker = Scene.Character("Walker", new Vector3(16, 0.5f, 16), "Player");
+            walker.GetComponent<deplace>().automatique = true;
+            walker.AddComponent<CharacterController>();
+            Object.Destroy(walker.GetComponent<NavMeshAgent>());
+            Engine.Step();
+            hero.SetActive(true);
+            walker.SetActive(true);
+            var target = Scene.Box("Target", new Vector3(8, 0.5f, 8), "GameController");
+            Engine.Run(5);
+            Vector3 p = hero.transform.position;
+            Assert.InRange(Vector3.Distance(p, target.transform.position), 1, 2.5f);
+            Assert.InRange(Vector3.Distance(walker.transform.position, target.transform.position), 1, 2.5f);
+            Engine.Run(1);
+            Assert.True(Vector3.Distance(p, hero.transform.position) < 0.01f);
+            var struck = walker.GetComponent<info>();
+            float life = struck.life;
+            struck.takedmg(Shooter(5));
+            Assert.Equal(life - 5, struck.life);
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
     }
 
     [Fact]
